@@ -44,7 +44,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     void ChangeAlpha(float alpha)
     {
         Image _image = GetComponent<Image>();
-        Color tempColor = _image.color;
+        UnityEngine.Color tempColor = _image.color;
         tempColor.a = alpha;
         _image.color = tempColor;
 

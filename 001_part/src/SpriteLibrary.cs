@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpriteLibrary : MonoBehaviour
+{
+    // Indexed by PlayerProfile.PlayerAvatar.
+    public Sprite[] avatars;
+}
