@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Okey.Business;
+using Okey.Business.simulation;
 using Okey.Business.util;
 using Xunit;
 using Color = Okey.Business.Color;
@@ -146,6 +147,28 @@ public class RulesTests
         hand.GetFreeTiles().AddRange(new[] { M(3), M(4) });
         Assert.Equal(15, hand.NumberOfTiles());
         Assert.False(hand.IsFinished());
+    }
+
+    [Fact]
+    public void SeatTakesThePreviousDiscardWhenTheCenterIsEmpty()
+    {
+        GameState state = new GameState();
+        state.DiscardTile(0, state.GetPlayerTiles()[0][0]);
+        state.GetTiles().Clear();
+        PlayerAI ai = new UnityEngine.GameObject("Seat").AddComponent<PlayerAI>();
+        ai.index = 1;
+        try
+        {
+            ai.PlaySimulation(state);
+            Assert.Equal(14, state.GetPlayerTiles()[1].Count);
+            Assert.Equal(2, state.GetTurn());
+        }
+        catch (GameFinishedException finished)
+        {
+            Assert.True(finished.getHand().IsFinished());
+        }
+        Assert.Empty(state.GetDiscardedTiles()[0]);
+        Assert.Equal(14, state.GetPlayerTiles()[0].Count);
     }
 
     [Fact]

@@ -101,7 +101,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 else if (topCenter == null && discardedTopOfPreviousPlayer != null)
                 {
-                    drawedTile = gameState.DrawFromDiscardedTiles(previousPlayerIndex);
+                    drawedTile = gameState.DrawFromDiscardedTiles(index);
                     drawFromDiscarded = true;
 
                     // Debug
@@ -224,7 +224,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 else if (topCenter == null && discardedTopOfPreviousPlayer != null)
                 {
-                    drawedTile = gameState.DrawFromDiscardedTiles(previousPlayerIndex);
+                    drawedTile = gameState.DrawFromDiscardedTiles(index);
 
                     // Debug
                     Log.info("Play Discarded: " + myTiles.ListTileToString());
