@@ -113,6 +113,18 @@ public class RulesTests
         Assert.Empty(hand.GetFreeTiles());
     }
 
+    [Fact]
+    public void BotArrangementHoldsExactlyTheRacksTiles()
+    {
+        Tile okey = Tile.JokerFromFaceUpTile(M(5));
+        List<Tile> rack = new List<Tile> { okey, K(9), M(4), S(10), S(11), S(4), S(9), S(9), T(1), T(4), T(5), T(6), T(7), T(8), T(9) };
+        Hand hand = new SmartOkeyBot().Play(okey, rack, false);
+        List<Tile> held = hand.GetSeries().SelectMany(serie => serie)
+            .Concat(hand.GetPairs().SelectMany(pair => new[] { pair.getTile1(), pair.getTile2() }))
+            .Concat(hand.GetFreeTiles()).ToList();
+        Assert.Equal(rack.OrderBy(t => t.ToString()), held.OrderBy(t => t.ToString()));
+    }
+
     private static Hand Free(params Tile[] tiles)
     {
         Hand hand = new Hand();

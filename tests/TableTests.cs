@@ -23,9 +23,8 @@ public class TableTests
         game = Table.Sit(1, 500);
         Assert.False(game.messageBox.activeSelf);
         Assert.Equal(0, PlayerProfile.PlayerCash);
-        List<GameObject> bar = Table.BarTiles(game);
-        Assert.Equal(15, bar.Count);
-        Assert.All(bar, tile => Assert.Contains(Table.Of(tile), game.gameState.GetPlayerTiles()[0]));
+        Assert.Equal(game.gameState.GetPlayerTiles()[0].Select(t => t.ToString()).OrderBy(t => t),
+            Table.BarTiles(game).Select(tile => Table.Of(tile).ToString()).OrderBy(t => t));
         Assert.Equal(game.gameState.GetFaceUpTile(), Table.Of(game.gostergeObject));
         Assert.Equal(game.gameState.GetFaceUpTile().GetTileName(), game.gostergeObject.GetComponent<Image>().sprite.name);
         ResourceLoader names = game.GetComponent<ResourceLoader>();

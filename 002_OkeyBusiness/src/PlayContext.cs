@@ -15,11 +15,16 @@ namespace Okey.Business
 		public void packCurrentHand()
 		{
 			// Goes through Hand.Equals, so a hand counted as equal to one already stored is not
-			// added, and the current hand is then kept for further use instead of being replaced.
+			// added. A copy is stored; the current hand is kept for the rest of the search.
 			if (! hands.Contains (currentHand))
 			{
-				hands.Add(currentHand);
-				currentHand = new Hand();
+				Hand copy = new Hand();
+				foreach (List<Tile> serie in currentHand.GetSeries())
+				{
+					copy.AddSerie(serie);
+				}
+				copy.SetFreeTiles(new List<Tile>(currentHand.GetFreeTiles()));
+				hands.Add(copy);
 			}
 		}
 	}

@@ -105,6 +105,7 @@ namespace Okey.Business
                     var rest = Rest(tiles, serie);
 
                     this.DoPlay(context, joker, rest, numberOfTilesInAHand);
+                    context.currentHand.GetSeries().RemoveLast();
                 }
             }
         }
