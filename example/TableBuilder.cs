@@ -38,7 +38,10 @@ public static class TableBuilder
         game.tile2Sound = new AudioClip { name = "tile2" };
         game.tile3Sound = new AudioClip { name = "tile3" };
 
+        // The table's slots, bar, seats and face-up tile sit under one canvas, as in the scene.
+        GameObject canvas = new GameObject("Canvas");
         game.gostergeObject = new GameObject("Gosterge");
+        game.gostergeObject.transform.SetParent(canvas.transform);
         game.gostergeObject.AddComponent<Image>();
         game.gostergeObject.AddComponent<PlayerTile>();
         game.timerObject = new GameObject("Timer");
@@ -61,13 +64,14 @@ public static class TableBuilder
         // Seat i discards into its own slot and takes from the previous seat's.
         GameObject[] discardSlots = new GameObject[4];
         for (int i = 0; i < 4; i++)
-            discardSlots[i] = NewSlot("DiscardSlot" + i, "DiscardSlot", null, new Vector3(300 + 400 * i, 600, 0));
+            discardSlots[i] = NewSlot("DiscardSlot" + i, "DiscardSlot", canvas, new Vector3(300 + 400 * i, 600, 0));
 
         GameObject playerObject = new GameObject("Player");
         Player player = playerObject.AddComponent<Player>();
         game.player = player;
         player.playerSlots = new List<GameObject>();
         player.playerBar = new GameObject("PlayerBar");
+        player.playerBar.transform.SetParent(canvas.transform);
         for (int i = 0; i < 28; i++)
             NewSlot("BarSlot" + i, "BarSlot", player.playerBar, new Vector3(100 + 120 * (i % 14), 340 - 170 * (i / 14), 0));
         player.myDiscardSlot = discardSlots[0];
@@ -77,6 +81,7 @@ public static class TableBuilder
         for (int i = 1; i < 4; i++)
         {
             GameObject seat = new GameObject("PlayerAI" + i);
+            seat.transform.SetParent(canvas.transform);
             seat.transform.position = new Vector3(400 * i, 900, 0);
             seat.AddComponent<Image>();
             PlayerAI ai = seat.AddComponent<PlayerAI>();
@@ -93,7 +98,7 @@ public static class TableBuilder
             game.players[i - 1] = ai;
         }
 
-        game.endSlot = NewSlot("EndSlot", "EndSlot", null, new Vector3(960, 600, 0));
+        game.endSlot = NewSlot("EndSlot", "EndSlot", canvas, new Vector3(960, 600, 0));
         NewTile("PileTile", game.endSlot).GetComponent<Image>().color = new UnityEngine.Color(1, 1, 1, 0);
     }
 

@@ -85,6 +85,13 @@ public class TableTests
         Host.Drag(tile, Table.Pile(game));
         Assert.Equal("Lütfen Bir Taş Çekin", game.txtMessage.text);
         Assert.Equal(from, tile.transform.parent);
+        Transform discardSlot = game.player.myDiscardSlot.transform;
+        if (discardSlot.childCount > 0)
+            Object.Destroy(discardSlot.GetChild(0).gameObject);
+        Host.Drag(tile, discardSlot.gameObject);
+        Assert.Equal(from, tile.transform.parent);
+        Assert.Equal(14, game.player.myTiles.Count);
+        Assert.Equal(0, game.gameState.GetTurn());
 
         int center = game.gameState.GetTilesCount();
         GameObject slot = Table.EmptySlot(game);
