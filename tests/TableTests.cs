@@ -50,6 +50,11 @@ public class TableTests
         Assert.True(tile.GetComponent<CanvasGroup>().blocksRaycasts);
         Assert.Equal(15, game.player.myTiles.Count);
         Assert.Equal(0, game.gameState.GetTurn());
+
+        Host.Drag(tile, null);
+        Assert.Equal(slot.transform, tile.transform.parent);
+        Assert.True(tile.GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.Equal(1f, tile.transform.localScale.x);
     }
 
     [Fact]
@@ -61,10 +66,13 @@ public class TableTests
         Assert.Equal(Table.Of(tile), game.gameState.TopDiscardedTileOfPlayer(0));
         Assert.Equal(14, game.player.myTiles.Count);
         Assert.Equal(1, game.gameState.GetTurn());
+        game.gameState.DrawFromCenterTiles(1);
         Host.Run(1f);
         Assert.False(game.timerEnabled);
+        Host.Run(4.5f);
+        Assert.Equal(game.gameState.TopDiscardedTileOfPlayer(1), Table.Of(game.players[0].myDiscardSlot.transform.GetChild(0).gameObject));
 
-        Host.Run(AiRound - 1f);
+        Host.Run(AiRound - 5.5f);
         Assert.Equal(0, game.gameState.GetTurn());
         Assert.Equal(4, game.numMoves);
         Assert.All(game.gameState.GetPlayerTiles(), rack => Assert.Equal(14, rack.Count));
@@ -86,8 +94,12 @@ public class TableTests
         Assert.Equal("Lütfen Bir Taş Çekin", game.txtMessage.text);
         Assert.Equal(from, tile.transform.parent);
         Transform discardSlot = game.player.myDiscardSlot.transform;
-        if (discardSlot.childCount > 0)
-            Object.Destroy(discardSlot.GetChild(0).gameObject);
+        if (discardSlot.childCount == 0)
+            game.GetTileGameObject(K(1), discardSlot);
+        Host.Drag(Table.Pile(game), discardSlot.GetChild(0).gameObject);
+        Assert.Equal("Lütfen Bir Taş Çekin", game.txtMessage.text);
+        Assert.Equal(0, Table.Pile(game).GetComponent<Image>().color.a);
+        Object.Destroy(discardSlot.GetChild(0).gameObject);
         Host.Drag(tile, discardSlot.gameObject);
         Assert.Equal(from, tile.transform.parent);
         Assert.Equal(14, game.player.myTiles.Count);
@@ -154,10 +166,14 @@ public class TableTests
         Assert.Equal("$400", screen.txtWinLoseCash.text);
         Assert.True(screen.btnClose.activeSelf);
 
-        game = Table.Sit(0, 1000);
+        game = Table.Sit(1, 1000);
         Finish(game, K(4), game.joker);
-        Assert.Equal(1700, PlayerProfile.PlayerCash);
-        Assert.Equal("4 Katı x 2", game.winScreen.GetComponent<GameWinLoseScreen>().txtRate.text);
+        Assert.Equal(4500, PlayerProfile.PlayerCash);
+        screen = game.winScreen.GetComponent<GameWinLoseScreen>();
+        Assert.Equal("4 Katı x 2", screen.txtRate.text);
+        Host.Run(2.1f);
+        Assert.Equal("$2000 x 2", screen.txtWinLoseCash.text);
+        Assert.True(screen.btnClose.activeSelf);
     }
 
     [Fact]
@@ -199,7 +215,13 @@ public class TableTests
         Host.Run(0.2f);
         Assert.True(game.txtMessageBack.activeSelf);
         Assert.Equal("Sıra Sizde, Taş atmanız bekleniyor", game.txtMessage.text);
-        Host.Run(7.5f);
+        Host.Run(5f);
+        Assert.True(game.player.playAuto);
+        GameObject tile = Table.BarTiles(game)[0];
+        Transform from = tile.transform.parent;
+        Host.Drag(tile, Table.Pile(game));
+        Assert.Equal(from, tile.transform.parent);
+        Host.Run(2.5f);
         Assert.Equal(1, game.gameState.GetTurn());
         Assert.Equal(14, game.player.myTiles.Count);
         Assert.False(game.timerEnabled);

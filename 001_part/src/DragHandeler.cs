@@ -57,7 +57,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 
         // Drawing the previous discard needs 14 tiles in hand and the player's turn; with 15 the
         // player has already drawn.
-        if (parentTileSlot.tag == "DiscardSlot" && parentTileSlot == game.player.myGetSlot && game.player.myTiles.Count == 14 && game.gameState.GetTurn() == game.player.myIndex)
+        if (parentTileSlot.tag == "DiscardSlot" && parentTileSlot == game.player.myGetSlot && game.player.myTiles.Count == 14 && game.gameState.GetTurn() == game.player.myIndex && !game.player.playAuto)
         {
 
             int turn = OkeyUtil.previousPlayer(game.player.myIndex);
@@ -79,7 +79,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
             drawFromDiscarded = false;
         }
 
-        if(parentTileSlot.tag=="BarSlot")
+        if(parentTileSlot.tag=="BarSlot" && !game.player.playAuto)
         {
             drawFromBarSlot = true;
         }
@@ -90,7 +90,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 
         // The pile tile is shown at full alpha only while it is being drawn; it returns to alpha 0
         // when the drop ends.
-        if (parentTileSlot.tag == "EndSlot" && game.player.myTiles.Count == 14 && game.gameState.GetTurn() == game.player.myIndex)
+        if (parentTileSlot.tag == "EndSlot" && game.player.myTiles.Count == 14 && game.gameState.GetTurn() == game.player.myIndex && !game.player.playAuto)
         {
             ChangeAlpha(1);
             drawFromCenter = true;
@@ -103,8 +103,8 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
        
         if(drawFromBarSlot || drawFromDiscarded || drawFromCenter)
         {
-            // During automatic play the drag flags stay set but the tile is not lifted, so a later
-            // end drag still runs its drop logic.
+            // No drag flag is set during automatic play, so a tile is never lifted then and the end
+            // drag does nothing.
             if (!game.player.playAuto)
             {
                 if (drawFromCenter)
@@ -163,7 +163,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
             // Dropping onto a tile already in the player's discard slot replaces that tile, but
             // only after a draw (15 tiles); with 14 the tile goes back and the player is asked to
             // draw.
-            if (targetGameObject.name == "Tile(Clone)" && targetGameObject.transform.parent != null && targetGameObject.transform.parent.gameObject == game.player.myDiscardSlot && game.gameState.GetTurn() == game.player.myIndex)
+            if (targetGameObject != null && targetGameObject.name == "Tile(Clone)" && targetGameObject.transform.parent != null && targetGameObject.transform.parent.gameObject == game.player.myDiscardSlot && game.gameState.GetTurn() == game.player.myIndex)
             {
                 if(game.player.myTiles.Count == 15)
                 {
@@ -173,6 +173,14 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 }
                 else
                 {
+                    if (drawFromCenter)
+                    {
+                        ChangeAlpha(0);
+                    }
+                    if (drawFromDiscarded && previousPlayerDiscardedObject != null)
+                    {
+                        Destroy(previousPlayerDiscardedObject);
+                    }
                     transform.position = startPosition;
                     transform.SetParent(startParent);
                     game.txtMessageBack.SetActive(true);
@@ -180,7 +188,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 }
                 
             }
-            else if (targetGameObject.tag == "DiscardSlot" && targetGameObject == game.player.myDiscardSlot && game.player.myTiles.Count == 15)
+            else if (targetGameObject != null && targetGameObject.tag == "DiscardSlot" && targetGameObject == game.player.myDiscardSlot && game.player.myTiles.Count == 15)
             {
                 startParent.GetComponent<GridLayoutGroup>().enabled = true;
                 PlayerTile itemTile = itemBeingDragged.GetComponent<PlayerTile>();
@@ -203,7 +211,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 
 
             }
-            else if (targetGameObject.transform.parent.tag=="EndSlot" && !drawFromCenter && game.gameState.GetTurn() == game.player.myIndex)
+            else if (targetGameObject != null && targetGameObject.transform.parent.tag=="EndSlot" && !drawFromCenter && game.gameState.GetTurn() == game.player.myIndex)
             {
                 if (game.player.PlayerWinControl())
                 {
@@ -222,6 +230,10 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 }
                 else
                 {
+                    if (drawFromDiscarded && previousPlayerDiscardedObject != null)
+                    {
+                        Destroy(previousPlayerDiscardedObject);
+                    }
                     transform.position = startPosition;
                     transform.SetParent(startParent);
                     game.txtMessageBack.SetActive(true);
@@ -241,7 +253,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                     }
                 }
             }
-            else if (targetGameObject.tag == "BarSlot")
+            else if (targetGameObject != null && targetGameObject.tag == "BarSlot")
             {
                 // A drop on the bar only completes a draw when it is the player's turn and the
                 // hand still holds 14 tiles.
@@ -278,7 +290,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 transform.position = startPosition;
                 transform.SetParent(startParent);
 
-                Debug.Log(targetGameObject.name);
+                Debug.Log(targetGameObject != null ? targetGameObject.name : "null");
                 // The center flag is left set here; it is reset in the next begin drag.
                 drawFromBarSlot = false;
                 drawFromDiscarded = false;

@@ -88,12 +88,13 @@ public class Player : MonoBehaviour {
 
 	public IEnumerator PlayerWinAnimation(GameWinLoseScreen winscreen, int cash, bool WinWithJoker)
 	{
-		// Counts up one unit per frame-bound wait, so the animation length grows with the earn
-		// value; the joker doubling is shown as a " x 2" suffix rather than in the counted number.
-		for (int i = 0; i <= cash; i++)
+		// Counts up in about a hundred frame-bound waits, whatever the earn value, and ends on it;
+		// the joker doubling is shown as a " x 2" suffix rather than in the counted number.
+		int step = System.Math.Max(1, cash / 100);
+		for (int i = 0; i < cash + step; i += step)
 		{
 			yield return new WaitForSeconds(0.001f);
-			winscreen.txtWinLoseCash.text = "$" + i.ToString();
+			winscreen.txtWinLoseCash.text = "$" + System.Math.Min(i, cash).ToString();
 			if (WinWithJoker)
 				winscreen.txtWinLoseCash.text = winscreen.txtWinLoseCash.text + " x 2";
 		}

@@ -47,12 +47,12 @@ public class PlayerAI : MonoBehaviour
         if (gender == Gender.male)
         {
             myImage.sprite = Extension.RandomSprite(loader.manSprites);
-            myName.text = loader.manNames[UnityEngine.Random.Range(0, loader.manNames.Count() - 1)];
+            myName.text = loader.manNames[UnityEngine.Random.Range(0, loader.manNames.Count())];
         }
         else
         {
             myImage.sprite = Extension.RandomSprite(loader.womanSprites);
-            myName.text = loader.womanNames[UnityEngine.Random.Range(0, loader.womanNames.Count() - 1)];
+            myName.text = loader.womanNames[UnityEngine.Random.Range(0, loader.womanNames.Count())];
         }
         myMoney.text = "$" + UnityEngine.Random.Range(10, 40).ToString() + "00";
     }
@@ -76,6 +76,7 @@ public class PlayerAI : MonoBehaviour
                 Hand hand = logic.Play(joker, myTiles, false);
 
                 discardedTile = DiscardTile(gameState, hand);
+                StartCoroutine(DropTileGameObject(discardedTile));
             }
             else if (myTiles.Count() == 14)
             {
@@ -316,7 +317,10 @@ public class PlayerAI : MonoBehaviour
             }
         }
 
-        tileObject.transform.SetParent(GameObject.FindGameObjectWithTag("Clicked").transform);
+        if (tileObject != null)
+        {
+            tileObject.transform.SetParent(GameObject.FindGameObjectWithTag("Clicked").transform);
+        }
 
         yield return new WaitForSeconds(animationTime);
         slot.GetComponent<GridLayoutGroup>().enabled = true;
