@@ -111,6 +111,11 @@ public class RulesTests
         Hand hand = new SmartOkeyBot().Play(joker, new List<Tile> { K(3), K(5), joker }, true);
         Assert.Equal(new[] { K(3), joker, K(5) }, hand.GetSeries().Single());
         Assert.Empty(hand.GetFreeTiles());
+
+        hand = new SmartOkeyBot().Play(joker, new List<Tile> { K(3), K(4), K(6), joker }, true);
+        Assert.Equal(new[] { K(3), K(4), joker, K(6) }, hand.GetSeries().Single());
+        hand = new SmartOkeyBot().Play(joker, new List<Tile> { K(3), K(4), K(5), joker }, true);
+        Assert.Equal(new[] { K(3), K(4), K(5), joker }, hand.GetSeries().Single());
     }
 
     [Fact]

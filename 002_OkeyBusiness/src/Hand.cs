@@ -66,7 +66,7 @@ namespace Okey.Business
 			if (pairs.Count > 1)
 			{
 				
-				builder.Append(pairs.ToString());
+				builder.Append(String.Join(", ", pairs));
 			}
 			builder.Append(" Boştakiler-> ").Append(freeTiles.ListTileToString());
 
@@ -142,12 +142,15 @@ namespace Okey.Business
 
 		public int NumberOfJokers(Tile joker)
 		{
-			// Counts okey tiles in the free tiles and in the series; tiles inside pairs are not
-			// counted.
+			// Counts okey tiles in the free tiles, the series and the pairs.
 			int count = freeTiles.Frequency(joker);
 			foreach (List<Tile> l in series)
 			{
 				count += l.Frequency(joker);
+			}
+			foreach (Pair p in pairs)
+			{
+				count += new List<Tile> { p.getTile1(), p.getTile2() }.Frequency(joker);
 			}
 			return count;
 		}

@@ -300,13 +300,14 @@ namespace Okey.Business
 
                         if (this.player)
                         {
-                            // In player mode the wild tile is placed between the previous tile and
-                            // the current one, and one use of it is spent.
+                            // In player mode the wild tile follows the last tile of the colour when
+                            // it comes next, or fills a one-value gap between the previous tile and
+                            // the current one; one use of it is spent.
                             if ((last.GetValue() + 1 == current.GetValue()
-                                 || last.GetValue() == 13 && current.GetValue() == 1) && frequency > 0)
+                                 || last.GetValue() == 13 && current.GetValue() == 1) && frequency > 0 && c_index == tilesFilteredByColor.Count() - 1)
                             {
-                                partialRun.Add(joker);
                                 partialRun.Add(current);
+                                partialRun.Add(joker);
                                 frequency--;
 
                                 continue;
