@@ -52,15 +52,15 @@ namespace Okey.Business
 
 			// The seat in turn (0 at construction) gets a 15th tile, so that player starts by
 			// discarding rather than drawing.
-			Tile tile2 = allTiles[0];
-			allTiles.Remove(tile2);
-			playerTiles[turn].Add(tile2);
+			Tile extraTile = allTiles[0];
+			allTiles.Remove(extraTile);
+			playerTiles[turn].Add(extraTile);
 
 			Tile joker = GetJoker();
 			int index = 0;
-			foreach(List<Tile> ss in playerTiles)
+			foreach(List<Tile> hand in playerTiles)
 			{
-				if(ss.Contains(joker))
+				if(hand.Contains(joker))
 				{
 					Log.info("Player " + index + " okeye sahip");
 					Log.info(playerTiles[index].ListTileToString());
@@ -69,11 +69,11 @@ namespace Okey.Business
 				
 			}
 			index = 0;
-			foreach(Tile s in allTiles)
+			foreach(Tile tile in allTiles)
 			{
-				if(s.ToString().Contains("*"))
+				if(tile.ToString().Contains("*"))
 				{
-					Log.info(index + ". taş " + s.ToString() + "");
+					Log.info(index + ". taş " + tile.ToString() + "");
 				}
 				index++;
 			}

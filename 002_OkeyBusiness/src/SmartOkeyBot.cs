@@ -4,7 +4,6 @@ namespace Okey.Business
     using System.Collections.Generic;
     using System.Linq;
     using Okey.Business.util;
-    using Extensions = Okey.Business.util.Extensions;
 
     /// <summary>
     /// Chooses an arrangement for a rack: a pair-based hand when enough pairs exist, otherwise the
@@ -38,13 +37,13 @@ namespace Okey.Business
 
             // Sorting a copy leaves the list returned by FindAllPossibleHands unchanged; the first
             // element after sorting is the one HandComparator ranks first.
-            var comparatedHands = new List<Hand>(hands);
+            var sortedHands = new List<Hand>(hands);
 
             var comparator = new HandComparator(joker);
-            comparatedHands.Sort(comparator);
-            if (comparatedHands.Count > 0)
+            sortedHands.Sort(comparator);
+            if (sortedHands.Count > 0)
             {
-                return comparatedHands[0];
+                return sortedHands[0];
             }
 
             return null;
@@ -173,23 +172,22 @@ namespace Okey.Business
         {
             var sets = this.FindAllSets(3, joker, tiles);
             var frequency = tiles.Frequency(joker);
-            var joker2s = new List<HashSet<Tile>>();
+            var jokerSets = new List<HashSet<Tile>>();
 
             if (frequency == 1)
             {
                 sets = this.FindAllSets(2, joker, tiles);
                 foreach (var set in sets)
                 {
-                    var pair = set;
-                    if (pair.Count() == 2)
+                    if (set.Count() == 2)
                     {
-                        pair.Add(joker);
+                        set.Add(joker);
                     }
-                    else if (pair.Count() == 3)
+                    else if (set.Count() == 3)
                     {
-                        var copy = new HashSet<Tile>(pair);
+                        var copy = new HashSet<Tile>(set);
                         copy.Add(joker);
-                        joker2s.Add(copy);
+                        jokerSets.Add(copy);
                     }
                 }
             }
@@ -198,24 +196,23 @@ namespace Okey.Business
                 sets = this.FindAllSets(2, joker, tiles);
                 foreach (var set in sets)
                 {
-                    var pair = set;
-                    if (pair.Count() == 2)
+                    if (set.Count() == 2)
                     {
-                        pair.Add(joker);
+                        set.Add(joker);
                         // A HashSet keeps only one copy of an equal tile, so the second Add has no
                         // effect.
-                        pair.Add(joker);
+                        set.Add(joker);
                     }
-                    else if (pair.Count() == 3)
+                    else if (set.Count() == 3)
                     {
-                        var copy = new HashSet<Tile>(pair);
+                        var copy = new HashSet<Tile>(set);
                         copy.Add(joker);
-                        joker2s.Add(copy);
+                        jokerSets.Add(copy);
                     }
                 }
             }
 
-            sets.AddRange(joker2s);
+            sets.AddRange(jokerSets);
             return sets;
         }
 
@@ -279,16 +276,16 @@ namespace Okey.Business
                 // form a run.
                 if (tilesFilteredByColor.Count > 0 && tilesFilteredByColor.Where(p => p.value == 13).Count() > 0 && tilesFilteredByColor.Where(p => p.value == 1).Count() > 0)
                 {
-                    Tile t_from_13 = tilesFilteredByColor.Where(p => p.value == 1).FirstOrDefault();
-                    tilesFilteredByColor.Remove(t_from_13);
-                    tilesFilteredByColor.Add(t_from_13);
+                    Tile tileOne = tilesFilteredByColor.Where(p => p.value == 1).FirstOrDefault();
+                    tilesFilteredByColor.Remove(tileOne);
+                    tilesFilteredByColor.Add(tileOne);
                 }
 
                 var partialRun = new List<Tile>();
 
-                for (var c_index = 0; c_index < tilesFilteredByColor.Count(); c_index++)
+                for (var index = 0; index < tilesFilteredByColor.Count(); index++)
                 {
-                    var current = tilesFilteredByColor[c_index];
+                    var current = tilesFilteredByColor[index];
 
                     if (partialRun.Count <= 0)
                     {
@@ -304,7 +301,7 @@ namespace Okey.Business
                             // it comes next, or fills a one-value gap between the previous tile and
                             // the current one; one use of it is spent.
                             if ((last.GetValue() + 1 == current.GetValue()
-                                 || last.GetValue() == 13 && current.GetValue() == 1) && frequency > 0 && c_index == tilesFilteredByColor.Count() - 1)
+                                 || last.GetValue() == 13 && current.GetValue() == 1) && frequency > 0 && index == tilesFilteredByColor.Count() - 1)
                             {
                                 partialRun.Add(current);
                                 partialRun.Add(joker);
@@ -326,22 +323,21 @@ namespace Okey.Business
                         // A duplicate tile is moved to the end and the same index is visited
                         // again, so each copy can go into a different run. The last element is not
                         // moved, which keeps this from looping forever.
-                        if (last.Equals(current) && c_index < tilesFilteredByColor.Count() - 1)
+                        if (last.Equals(current) && index < tilesFilteredByColor.Count() - 1)
                         {
-                            var r1 = tilesFilteredByColor[c_index];
-                            tilesFilteredByColor.Remove(r1);
-                            tilesFilteredByColor.Add(r1);
-                            c_index--;
+                            tilesFilteredByColor.Remove(current);
+                            tilesFilteredByColor.Add(current);
+                            index--;
                         }
                         else if (last.GetValue() + 1 == current.GetValue()
                                  || last.GetValue() == 13 && current.GetValue() == 1)
                         {
                             if (partialRun.Count() >= 2)
                             {
-                                var l2 = partialRun[partialRun.Count() - 2];
+                                var beforeLast = partialRun[partialRun.Count() - 2];
                                 // Prevents a run from continuing past a wrapped 13-1, so a run
                                 // never reaches 2 after 13.
-                                if (l2.GetValue() == 13)
+                                if (beforeLast.GetValue() == 13)
                                 {
                                     continue;
                                 }
@@ -374,7 +370,7 @@ namespace Okey.Business
             // alternative layouts.
             if (this.player)
             {
-                this.SplitRuns(ref listOfRuns, tiles);
+                this.SplitRuns(listOfRuns, tiles);
 
                 var all = new List<List<Tile>>();
                 foreach (var run in listOfRuns)
@@ -424,7 +420,7 @@ namespace Okey.Business
         /// at that tile and the tile starts the second part, so both copies are used. Example:
         /// 1-2-3-4-5 with two 3s gives 1-2-3 and 3-4-5.
         /// </summary>
-        private void SplitRuns(ref List<List<Tile>> orderedSeries, List<Tile> originalList)
+        private void SplitRuns(List<List<Tile>> orderedSeries, List<Tile> originalList)
         {
             var toBeAdded = new List<List<Tile>>();
 
@@ -519,17 +515,16 @@ namespace Okey.Business
             var copy = new List<Tile>();
             foreach (var tile in set)
             {
-                Tile t = tile;
-                copy.Add(t);
+                copy.Add(tile);
             }
 
             copy = copy.OrderBy(p => p.GetValue()).ToList();
 
             if (copy.Count > 0 && copy.Where(p => p.value == 13).Count() > 0 && copy.Where(p => p.value == 1).Count() > 0)
             {
-                Tile t_from_13 = copy.Where(p => p.value == 1).FirstOrDefault();
-                copy.Remove(t_from_13);
-                copy.Add(t_from_13);
+                Tile tileOne = copy.Where(p => p.value == 1).FirstOrDefault();
+                copy.Remove(tileOne);
+                copy.Add(tileOne);
             }
 
             return copy;
@@ -544,14 +539,12 @@ namespace Okey.Business
             var copy = new List<Tile>();
             foreach (var tile in tiles)
             {
-                var t = tile;
-                copy.Add(t);
+                copy.Add(tile);
             }
 
             foreach (var tile in serie)
             {
-                var t = tile;
-                copy.Remove(t);
+                copy.Remove(tile);
             }
 
             return copy;

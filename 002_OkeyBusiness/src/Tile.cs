@@ -132,11 +132,11 @@ namespace Okey.Business
 
         public override int GetHashCode()
         {
-            var valueFactor = 31;
+            var prime = 31;
             var result = 1;
 
-            result = valueFactor * result + this.color.GetHashCode();
-            result = valueFactor * result + this.value;
+            result = prime * result + this.color.GetHashCode();
+            result = prime * result + this.value;
 
             return result;
         }

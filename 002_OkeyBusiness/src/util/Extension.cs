@@ -20,18 +20,18 @@ namespace Okey.Business.util
         /// Fisher–Yates shuffle in place. The index r always falls in [i, n-1] because NextDouble
         /// is below 1. The same list is returned.
         /// </summary>
-        public static List<T> Shuffle<T>(this List<T> array)
+        public static List<T> Shuffle<T>(this List<T> list)
         {
-            int n = array.Count;
+            int n = list.Count;
             for (int i = 0; i < n; i++)
             {
                 int r = i + (int) (_random.NextDouble() * (n - i));
-                T t = array[r];
-                array[r] = array[i];
-                array[i] = t;
+                T t = list[r];
+                list[r] = list[i];
+                list[i] = t;
             }
 
-            return array;
+            return list;
         }
 
         public static void AddRange<T>(this LinkedList<T> source, IEnumerable<T> items)
@@ -87,12 +87,10 @@ namespace Okey.Business.util
         /// </summary>
         public static T RandomEnumValue<T>()
         {
-            var values = Enum.GetValues(typeof(T))
+            return Enum.GetValues(typeof(T))
                 .Cast<T>()
                 .OrderBy(x => _random.Next())
                 .FirstOrDefault();
-
-            return values;
         }
 
         /// <summary>
@@ -100,11 +98,9 @@ namespace Okey.Business.util
         /// </summary>
         public static UnityEngine.Sprite RandomSprite(this UnityEngine.Sprite[] sprites)
         {
-            var result = sprites
+            return sprites
                 .OrderBy(x => _random.Next())
                 .FirstOrDefault();
-
-            return result;
         }
 
         /// <summary>

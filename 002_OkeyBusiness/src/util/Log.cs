@@ -7,7 +7,7 @@ namespace Okey.Business.util
         /// <summary>
         /// A message is logged when its level is at or above this one.
         /// </summary>
-        public static Log.Level level = global::Okey.Business.util.Log.Level.DEBUG;
+        public static Level level = Level.DEBUG;
 
         public enum Level
         {
@@ -21,7 +21,7 @@ namespace Okey.Business.util
         public static void debug(string s)
         {
             // Level values follow declaration order, from DEBUG upward.
-            if (global::Okey.Business.util.Log.Level.DEBUG.CompareTo(level) >= 0)
+            if (Level.DEBUG.CompareTo(level) >= 0)
             {
                 Debug.Log("DEBUG : " + s);
             }
@@ -29,7 +29,7 @@ namespace Okey.Business.util
 
         public static void info(string s)
         {
-            if (global::Okey.Business.util.Log.Level.INFO.CompareTo(level) >= 0)
+            if (Level.INFO.CompareTo(level) >= 0)
             {
                 Debug.Log("INFO  : " + s);
             }
@@ -37,7 +37,7 @@ namespace Okey.Business.util
 
         public static void warn(string s)
         {
-            if (global::Okey.Business.util.Log.Level.WARN.CompareTo(level) >= 0)
+            if (Level.WARN.CompareTo(level) >= 0)
             {
                 Debug.Log("WARN  : " + s);
             }
@@ -45,7 +45,7 @@ namespace Okey.Business.util
 
         public static void error(string s)
         {
-            if (global::Okey.Business.util.Log.Level.ERROR.CompareTo(level) >= 0)
+            if (Level.ERROR.CompareTo(level) >= 0)
             {
                 Debug.Log("ERROR  : " + s);
             }
