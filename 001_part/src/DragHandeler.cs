@@ -30,7 +30,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     /// <summary>
     /// Scale factor applied while dragging, so a tile of scale 1 grows to 1.2.
     /// </summary>
-    float smallSize = 1.2f;
+    float dragScale = 1.2f;
 
     Game game;
     GameObject previousPlayerDiscardedObject;
@@ -43,10 +43,10 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     }
     void ChangeAlpha(float alpha)
     {
-        Image _image = GetComponent<Image>();
-        UnityEngine.Color tempColor = _image.color;
+        Image image = GetComponent<Image>();
+        UnityEngine.Color tempColor = image.color;
         tempColor.a = alpha;
-        _image.color = tempColor;
+        image.color = tempColor;
 
     }
     public void OnBeginDrag(PointerEventData eventData)
@@ -60,8 +60,8 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
         if (parentTileSlot.tag == "DiscardSlot" && parentTileSlot == game.player.myGetSlot && game.player.myTiles.Count == 14 && game.gameState.GetTurn() == game.player.myIndex && !game.player.playAuto)
         {
 
-            int turn = OkeyUtil.previousPlayer(game.player.myIndex);
-            Tile previousPlayerDiscardedTile = game.gameState.TopDiscardedTileForPlayer(turn);
+            int previousPlayer = OkeyUtil.previousPlayer(game.player.myIndex);
+            Tile previousPlayerDiscardedTile = game.gameState.TopDiscardedTileForPlayer(previousPlayer);
             if (previousPlayerDiscardedTile != null)
             {
                 
@@ -200,7 +200,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 {
                     itemTile.joker = false;
                     Tile tileForSprite = new Tile(itemTile.value, itemTile.color, itemTile.falseJoker, itemTile.joker);
-                    itemBeingDragged.GetComponent<UnityEngine.UI.Image>().sprite = game.tileSprites[System.Array.IndexOf(game.tileNames, Okey.Business.util.Extension.GetTileName(tileForSprite))];
+                    itemBeingDragged.GetComponent<Image>().sprite = game.tileSprites[Array.IndexOf(game.tileNames, Extension.GetTileName(tileForSprite))];
                     itemTile.joker = true;
 
                 }
@@ -310,7 +310,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     }
 
     /// <summary>
-    /// Saves the current scale so NormalSize can restore it, then enlarges by smallSize.
+    /// Saves the current scale so NormalSize can restore it, then enlarges by dragScale.
     /// </summary>
     void BigSize()
     {
@@ -318,9 +318,9 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
         localy = transform.localScale.y;
         localz = transform.localScale.z;
 
-        transform.localScale = new Vector3(transform.localScale.x * smallSize,
-                                           transform.localScale.y * smallSize,
-                                           transform.localScale.z * smallSize);
+        transform.localScale = new Vector3(transform.localScale.x * dragScale,
+                                           transform.localScale.y * dragScale,
+                                           transform.localScale.z * dragScale);
     }
 
     void NormalSize()

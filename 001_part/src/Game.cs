@@ -66,12 +66,12 @@ public class Game : MonoBehaviour {
             tileNames[i] = tileSprites[i].name;
         }
 
-        PlayerTile play = gostergeObject.GetComponent<PlayerTile>();
-        play.value = gameState.GetFaceUpTile().value;
-        play.color = gameState.GetFaceUpTile().color;  
-        Tile tileForSprite = new Tile(play.value,play.color,play.falseJoker,play.joker);
+        PlayerTile faceUpTile = gostergeObject.GetComponent<PlayerTile>();
+        faceUpTile.value = gameState.GetFaceUpTile().value;
+        faceUpTile.color = gameState.GetFaceUpTile().color;  
+        Tile tileForSprite = new Tile(faceUpTile.value,faceUpTile.color,faceUpTile.falseJoker,faceUpTile.joker);
         // The face-up indicator tile takes the value and colour of the state's face-up tile.
-        gostergeObject.GetComponent<UnityEngine.UI.Image>().sprite = tileSprites[System.Array.IndexOf(tileNames, Extension.GetTileName(tileForSprite))];		
+        gostergeObject.GetComponent<Image>().sprite = tileSprites[Array.IndexOf(tileNames, Extension.GetTileName(tileForSprite))];		
 		
 		spriteLibrary = GameObject.FindGameObjectWithTag("SpriteLibrary").GetComponent<SpriteLibrary>();
 		
@@ -123,8 +123,8 @@ public class Game : MonoBehaviour {
 
 	public GameObject GetTileGameObject(Tile tile,Transform instantiateTransform){
 
-		GameObject tileEn = Instantiate (tilePrefab, instantiateTransform.position, Quaternion.identity) as GameObject;		
-		PlayerTile playerTile = tileEn.GetComponent<PlayerTile> ();
+		GameObject tileObject = Instantiate (tilePrefab, instantiateTransform.position, Quaternion.identity) as GameObject;		
+		PlayerTile playerTile = tileObject.GetComponent<PlayerTile> ();
 		playerTile.color = tile.GetColor();
 		playerTile.value = tile.GetValue();
 		playerTile.falseJoker = tile.IsFalseJoker();
@@ -134,25 +134,25 @@ public class Game : MonoBehaviour {
 		{			
 			playerTile.joker=false; 
 			Tile tileForSprite = new Tile(playerTile.value,playerTile.color,playerTile.falseJoker,playerTile.joker);
-			tileEn.GetComponent<UnityEngine.UI.Image>().sprite = tileSprites[System.Array.IndexOf(tileNames, Extension.GetTileName(tileForSprite))];
+			tileObject.GetComponent<Image>().sprite = tileSprites[Array.IndexOf(tileNames, Extension.GetTileName(tileForSprite))];
 			playerTile.joker=true;
 		}
 		else
 		{
-			tileEn.GetComponent<UnityEngine.UI.Image>().sprite = tileSprites[System.Array.IndexOf(tileNames, Extension.GetTileName(tile))];
+			tileObject.GetComponent<Image>().sprite = tileSprites[Array.IndexOf(tileNames, Extension.GetTileName(tile))];
 		}		
-		tileEn.transform.SetParent (instantiateTransform);
+		tileObject.transform.SetParent (instantiateTransform);
 		// Every created tile gets a fixed 115 by 160 size, whatever the slot's layout.
-		tileEn.GetComponent<RectTransform>().sizeDelta=new Vector2(115,160);
-		return tileEn;
+		tileObject.GetComponent<RectTransform>().sizeDelta=new Vector2(115,160);
+		return tileObject;
 	}
 
 	public GameObject GetTileClosedGameObject(Transform instantiateTransform){
 
-		GameObject tileEn = Instantiate (tilePrefabClosed, instantiateTransform.position, Quaternion.identity) as GameObject;			
-		tileEn.transform.SetParent (instantiateTransform);
-		tileEn.GetComponent<RectTransform>().sizeDelta=new Vector2(115,160);
-		return tileEn;
+		GameObject tileObject = Instantiate (tilePrefabClosed, instantiateTransform.position, Quaternion.identity) as GameObject;			
+		tileObject.transform.SetParent (instantiateTransform);
+		tileObject.GetComponent<RectTransform>().sizeDelta=new Vector2(115,160);
+		return tileObject;
 	}
 
 	public void handleNoMoreTilesLeft(){
@@ -176,11 +176,11 @@ public class Game : MonoBehaviour {
 
         string series = "Seriler: ";
 
-        foreach (List<Tile> s in hand.GetSeries())
+        foreach (List<Tile> serie in hand.GetSeries())
         {
-            foreach (Tile p in s)
+            foreach (Tile tile in serie)
             {
-                series += p.ToString() + ",";
+                series += tile.ToString() + ",";
             }
 
         }
@@ -189,21 +189,21 @@ public class Game : MonoBehaviour {
         Log.info(series);
 
 
-        int _roomMoneyValuesForEarn = roomMoneyValuesForEarn[PlayerProfile.PlayerRoom];
-        int _roomMoneyValuesForJoin = roomMoneyValuesForJoin[PlayerProfile.PlayerRoom];
+        int earnValue = roomMoneyValuesForEarn[PlayerProfile.PlayerRoom];
+        int joinValue = roomMoneyValuesForJoin[PlayerProfile.PlayerRoom];
         // Integer ratio of earn to join stake; for example, 500 and 100 give 5.
-        int _rate = _roomMoneyValuesForEarn / roomMoneyValuesForJoin[PlayerProfile.PlayerRoom];
+        int rate = earnValue / joinValue;
 
-        GameWinLoseScreen gosterge = loseScreen.GetComponent<GameWinLoseScreen>();
+        GameWinLoseScreen screen = loseScreen.GetComponent<GameWinLoseScreen>();
         loseScreen.SetActive(true);
-        gosterge.btnClose.SetActive(false);
-        gosterge.playerAvatar.sprite = spriteLibrary.avatars[PlayerProfile.PlayerAvatar];
-        gosterge.txtPlayerName.text = winner ;
-        gosterge.txtRate.text = _rate + " Katı";
-        gosterge.txtTotalCash.text =  "$"+ PlayerProfile.PlayerCash.ToString();
-        gosterge.txtWinLoseCash.text = _roomMoneyValuesForJoin.ToString();
+        screen.btnClose.SetActive(false);
+        screen.playerAvatar.sprite = spriteLibrary.avatars[PlayerProfile.PlayerAvatar];
+        screen.txtPlayerName.text = winner ;
+        screen.txtRate.text = rate + " Katı";
+        screen.txtTotalCash.text =  "$"+ PlayerProfile.PlayerCash.ToString();
+        screen.txtWinLoseCash.text = joinValue.ToString();
 
-        StartCoroutine(PlayerAIWinAnimation(gosterge, _roomMoneyValuesForJoin));
+        StartCoroutine(PlayerAIWinAnimation(screen, joinValue));
 
 	}
 	

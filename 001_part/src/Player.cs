@@ -36,15 +36,15 @@ public class Player : MonoBehaviour {
 
 		// The table stake is taken when the seat is created. If the cash would go negative, a
 		// message is shown and nothing is charged.
-		int is_cash = PlayerProfile.PlayerCash - game.roomMoneyValuesForJoin[PlayerProfile.PlayerRoom];
-		if (is_cash < 0)
+		int remainingCash = PlayerProfile.PlayerCash - game.roomMoneyValuesForJoin[PlayerProfile.PlayerRoom];
+		if (remainingCash < 0)
 		{
 			game.messageBox.SetActive(true);
 			game.txtMessageBox.text = "Bu masaya oturmak için paranız yetmiyor.";
 		}
 		else
 		{
-			PlayerProfile.SetPlayerCash(is_cash);
+			PlayerProfile.SetPlayerCash(remainingCash);
 		}
 	}
 
@@ -58,12 +58,12 @@ public class Player : MonoBehaviour {
 		FillNames();
 	}
 
-	public void PlayerWinAndMoneyEarn(bool WinWithJoker)
+	public void PlayerWinAndMoneyEarn(bool winWithJoker)
 	{
 		game.isGameFinished = true;
 		int earnValue = game.roomMoneyValuesForEarn[PlayerProfile.PlayerRoom];
 		int finalEarn = earnValue;
-		if (WinWithJoker)
+		if (winWithJoker)
 		{
 			finalEarn = earnValue * 2;
 		}
@@ -80,13 +80,13 @@ public class Player : MonoBehaviour {
 		winScreen.txtPlayerName.text = PlayerProfile.PlayerName;
 		winScreen.txtRate.text = rate.ToString() + " Katı";
 		winScreen.txtTotalCash.text = "$" + PlayerProfile.PlayerCash.ToString();
-		if (WinWithJoker) {
+		if (winWithJoker) {
 			winScreen.txtRate.text = winScreen.txtRate.text + " x 2";
 		}
-		StartCoroutine(PlayerWinAnimation(winScreen, earnValue, WinWithJoker));
+		StartCoroutine(PlayerWinAnimation(winScreen, earnValue, winWithJoker));
 	}
 
-	public IEnumerator PlayerWinAnimation(GameWinLoseScreen winscreen, int cash, bool WinWithJoker)
+	public IEnumerator PlayerWinAnimation(GameWinLoseScreen winscreen, int cash, bool winWithJoker)
 	{
 		// Counts up in about a hundred frame-bound waits, whatever the earn value, and ends on it;
 		// the joker doubling is shown as a " x 2" suffix rather than in the counted number.
@@ -95,7 +95,7 @@ public class Player : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(0.001f);
 			winscreen.txtWinLoseCash.text = "$" + System.Math.Min(i, cash).ToString();
-			if (WinWithJoker)
+			if (winWithJoker)
 				winscreen.txtWinLoseCash.text = winscreen.txtWinLoseCash.text + " x 2";
 		}
 		winscreen.btnClose.SetActive(true);
@@ -111,7 +111,7 @@ public class Player : MonoBehaviour {
 
 	public List<List<Tile>> GetPlayerBarSlots()
 	{
-		List<List<Tile>> PlayerBarSlots = new List<List<Tile>>();
+		List<List<Tile>> barSlots = new List<List<Tile>>();
 		List<Tile> tiles = new List<Tile>();
 		int counter = 0;
 		foreach (GameObject slot in playerSlots)
@@ -129,12 +129,12 @@ public class Player : MonoBehaviour {
 			{
 				if (tiles.Count > 0)
 				{
-					PlayerBarSlots.Add(tiles);
+					barSlots.Add(tiles);
 					tiles = new List<Tile>();
 				}
 			}
 		}
-		return PlayerBarSlots;
+		return barSlots;
 	}
 
 	public bool PlayerWinControl()
@@ -262,8 +262,8 @@ public class Player : MonoBehaviour {
 	{
 		// Only the turn of an AI seat is played. Whether the game has ended is returned to the
 		// caller, which then skips the seats after it.
-		var which_player = game.gameState.GetTurn();
-		if (which_player != myIndex)
+		var turn = game.gameState.GetTurn();
+		if (turn != myIndex)
 		{
 			try
 			{
@@ -308,16 +308,16 @@ public class Player : MonoBehaviour {
 
 	public void DrawFromDiscarded()
 	{
-		Tile tile = game.gameState.DrawFromDiscardedTiles(myIndex);
+		game.gameState.DrawFromDiscardedTiles(myIndex);
 		myTiles = game.gameState.GetPlayerTiles()[myIndex];
 		FillNames();
 	}
 
 	public void Play(PlayerTile playerTile)
 	{
-		int which_player = game.gameState.GetTurn();
+		int turn = game.gameState.GetTurn();
 		Tile tile = null;
-		if (which_player == myIndex)
+		if (turn == myIndex)
 		{
 			tile = new Tile(playerTile.value, playerTile.color, playerTile.falseJoker, playerTile.joker);
 			game.gameState.DiscardTile(myIndex, tile);

@@ -62,7 +62,7 @@ public class PlayerAI : MonoBehaviour
         try
         {
             Tile discardedTile = null;
-            Tile drawedTile = null;
+            Tile drawnTile = null;
             bool drawFromCenter = false;
             bool drawFromDiscarded = false;
 
@@ -91,7 +91,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 if (discardedTopOfPreviousPlayer == null && topCenter != null)
                 {
-                    drawedTile = gameState.DrawFromCenterTiles(index);
+                    drawnTile = gameState.DrawFromCenterTiles(index);
                     drawFromCenter = true;
 
                     // Debug
@@ -102,7 +102,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 else if (topCenter == null && discardedTopOfPreviousPlayer != null)
                 {
-                    drawedTile = gameState.DrawFromDiscardedTiles(index);
+                    drawnTile = gameState.DrawFromDiscardedTiles(index);
                     drawFromDiscarded = true;
 
                     // Debug
@@ -127,12 +127,12 @@ public class PlayerAI : MonoBehaviour
 
                     if (result > 0)
                     {
-                        drawedTile = gameState.DrawFromDiscardedTiles(index);
+                        drawnTile = gameState.DrawFromDiscardedTiles(index);
                         drawFromDiscarded = true;
                     }
                     else if (result < 0)
                     {
-                        drawedTile = gameState.DrawFromCenterTiles(index);
+                        drawnTile = gameState.DrawFromCenterTiles(index);
                         drawFromCenter = true;
                     }
                     else
@@ -141,12 +141,12 @@ public class PlayerAI : MonoBehaviour
                         // Rastgele
                         if (discard == 1)
                         {
-                            drawedTile = gameState.DrawFromDiscardedTiles(index);
+                            drawnTile = gameState.DrawFromDiscardedTiles(index);
                             drawFromDiscarded = true;
                         }
                         else
                         {
-                            drawedTile = gameState.DrawFromCenterTiles(index);
+                            drawnTile = gameState.DrawFromCenterTiles(index);
                             drawFromCenter = true;
                         }
                     }
@@ -158,9 +158,9 @@ public class PlayerAI : MonoBehaviour
                     discardedTile = DiscardTile(gameState, hand);
                 }
 
-                if (drawedTile != null)
+                if (drawnTile != null)
                 {
-                    StartCoroutine(DrawTileGameObject(gameState, drawedTile, drawFromCenter, drawFromDiscarded));
+                    StartCoroutine(DrawTileGameObject(gameState, drawnTile, drawFromCenter, drawFromDiscarded));
                 }
 
                 if (discardedTile != null)
@@ -189,7 +189,7 @@ public class PlayerAI : MonoBehaviour
         try
         {
             Tile discardedTile = null;
-            Tile drawedTile = null;
+            Tile drawnTile = null;
 
             // Logic
             myTiles = gameState.GetPlayerTiles()[index];
@@ -215,7 +215,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 if (discardedTopOfPreviousPlayer == null && topCenter != null)
                 {
-                    drawedTile = gameState.DrawFromCenterTiles(index);
+                    drawnTile = gameState.DrawFromCenterTiles(index);
 
                     // Debug
                     Log.info("Play Center: " + myTiles.ListTileToString());
@@ -225,7 +225,7 @@ public class PlayerAI : MonoBehaviour
                 }
                 else if (topCenter == null && discardedTopOfPreviousPlayer != null)
                 {
-                    drawedTile = gameState.DrawFromDiscardedTiles(index);
+                    drawnTile = gameState.DrawFromDiscardedTiles(index);
 
                     // Debug
                     Log.info("Play Discarded: " + myTiles.ListTileToString());
@@ -249,11 +249,11 @@ public class PlayerAI : MonoBehaviour
 
                     if (result > 0)
                     {
-                        drawedTile = gameState.DrawFromDiscardedTiles(index);
+                        drawnTile = gameState.DrawFromDiscardedTiles(index);
                     }
                     else if (result < 0)
                     {
-                        drawedTile = gameState.DrawFromCenterTiles(index);
+                        drawnTile = gameState.DrawFromCenterTiles(index);
                     }
                     else
                     {
@@ -261,11 +261,11 @@ public class PlayerAI : MonoBehaviour
                         // Rastgele
                         if (discard == 1)
                         {
-                            drawedTile = gameState.DrawFromDiscardedTiles(index);
+                            drawnTile = gameState.DrawFromDiscardedTiles(index);
                         }
                         else
                         {
-                            drawedTile = gameState.DrawFromCenterTiles(index);
+                            drawnTile = gameState.DrawFromCenterTiles(index);
                         }
                     }
 
@@ -287,7 +287,7 @@ public class PlayerAI : MonoBehaviour
         }
     }
 
-    private IEnumerator DrawTileGameObject(GameState gameState, Tile tileDrawed, bool drawFromCenter, bool drawFromDiscarded)
+    private IEnumerator DrawTileGameObject(GameState gameState, Tile drawnTile, bool drawFromCenter, bool drawFromDiscarded)
     {
         AudioSource.PlayClipAtPoint(game.tile1Sound, transform.position);
 
